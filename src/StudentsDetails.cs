@@ -233,6 +233,7 @@ namespace StudentsDetails
                     }
                     catch (Exception ex)
                     {
+                        application.Quit();
                         throw new Exception("ExportToExcel: Excel file could not be saved! Check filepath.\n" + ex.Message);
                     }
                 }
