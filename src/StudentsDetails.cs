@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 namespace StudentsDetails
@@ -181,8 +182,8 @@ namespace StudentsDetails
                     }
                     dataRow["Skills"] = lstSkills.GetItemText(lstSkills.SelectedItem);
                     dataTable.Rows.Add(dataRow);
-                    string path = Environment.ExpandEnvironmentVariables("%USERPROFILE%\\Downloads");
-                    Export(dataTable, path + "\\Student.xlsx");
+                    string path = Path.Combine(Environment.ExpandEnvironmentVariables("%USERPROFILE%"), "Downloads");
+                    Export(dataTable, Path.Combine(path, "Student.xlsx"));
                     ClearControls();
                 }
             }
@@ -202,7 +203,14 @@ namespace StudentsDetails
                     throw new Exception("ExportToExcel: Null or empty input table!\n");
                 }
                 Excel.Application application = new Excel.Application();
-                application.Workbooks.Add(Type.Missing);
+                if (File.Exists(ExcelFilePath))
+                {
+                    application.Workbooks.Open(ExcelFilePath);
+                }
+                else
+                {
+                    application.Workbooks.Add(Type.Missing);
+                }
                 Excel._Worksheet excel_Worksheet = application.ActiveSheet;
                 object[] array = new object[columns];
                 for (int i = 0; i < columns; i++)
@@ -213,6 +221,7 @@ namespace StudentsDetails
                 range.Value = array;
                 range.Interior.Color = ColorTranslator.ToOle(Color.LightGray);
                 range.Font.Bold = true;
+                int used = excel_Worksheet.UsedRange.Rows.Count;
                 int rows = dt.Rows.Count;
                 object[,] array2 = new object[rows, columns];
                 for (int j = 0; j < rows; j++)
@@ -222,11 +231,12 @@ namespace StudentsDetails
                         array2[j, k] = dt.Rows[j][k];
                     }
                 }
-                excel_Worksheet.Range[excel_Worksheet.Cells[2, 1], excel_Worksheet.Cells[rows + 1, columns]].Value = array2;
+                excel_Worksheet.Range[excel_Worksheet.Cells[used + 1, 1], excel_Worksheet.Cells[used + rows, columns]].Value = array2;
                 if (ExcelFilePath != null && ExcelFilePath != "")
                 {
                     try
                     {
+                        application.DisplayAlerts = false;
                         excel_Worksheet.SaveAs(ExcelFilePath, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
                         application.Quit();
                         MessageBox.Show("Excel file saved!");

@@ -121,6 +121,9 @@ namespace StudentsDetails.Tests
                 Fill(form);
                 Assert.Equal("Excel file saved!", ClickAndReadMessage(form, "btnSubmit"));
                 AssertReset(form);
+                Fill(form);
+                form.Controls["txtRollNo"].Text = "CS102";
+                Assert.Equal("Excel file saved!", ClickAndReadMessage(form, "btnSubmit"));
             });
             using (XLWorkbook book = new XLWorkbook(SavedFile))
             {
@@ -134,7 +137,8 @@ namespace StudentsDetails.Tests
                 });
                 Assert.Equal(new[] { "CS101", "Asha", "Rao", "ECE", "123456789012", "9876543210", "Female", "Java" },
                     sheet.Row(2).Cells(1, 8).Select(cell => cell.GetString()));
-                Assert.True(sheet.Row(3).IsEmpty());
+                Assert.Equal("CS102", sheet.Cell(3, 1).GetString());
+                Assert.True(sheet.Row(4).IsEmpty());
             }
         }
 

@@ -20,6 +20,9 @@ namespace Microsoft.Office.Interop.Excel
         // Excel would show its window; here there is nothing to show.
         public bool Visible { get; set; }
 
+        // Excel would ask before it replaces a file; here nothing asks.
+        public bool DisplayAlerts { get; set; }
+
         public void Quit()
         {
             ActiveSheet?.Sheet.Workbook.Dispose();
@@ -40,6 +43,11 @@ namespace Microsoft.Office.Interop.Excel
         {
             application.ActiveSheet = new _Worksheet(new XLWorkbook().AddWorksheet("Sheet1"));
         }
+
+        public void Open(string filename)
+        {
+            application.ActiveSheet = new _Worksheet(new XLWorkbook(filename).Worksheet(1));
+        }
     }
 
     public class _Worksheet
@@ -56,6 +64,9 @@ namespace Microsoft.Office.Interop.Excel
 
         public Range Range => Cells;
 
+        // From the first used cell to the last; A1 on an empty sheet.
+        public Range UsedRange => new Range(Sheet.RangeUsed() ?? Sheet.Range(1, 1, 1, 1));
+
         // The other arguments (file format, passwords, ...) are always Type.Missing here: a plain .xlsx workbook.
         public void SaveAs(object filename, params object[] options)
         {
@@ -71,10 +82,12 @@ namespace Microsoft.Office.Interop.Excel
     public class Range
     {
         private readonly IXLRange range;
+        private readonly bool byRows;
 
-        internal Range(IXLRange range)
+        internal Range(IXLRange range, bool byRows = false)
         {
             this.range = range;
+            this.byRows = byRows;
             Interior = new Interior(range);
             Font = new Font(range);
         }
@@ -86,6 +99,11 @@ namespace Microsoft.Office.Interop.Excel
         public Interior Interior { get; }
 
         public Font Font { get; }
+
+        // The same cells, counted by rows.
+        public Range Rows => new Range(range, true);
+
+        public int Count => byRows ? range.RowCount() : range.RowCount() * range.ColumnCount();
 
         // A one-dimensional array fills the first row, a two-dimensional one the block from the first cell on.
         public object Value
