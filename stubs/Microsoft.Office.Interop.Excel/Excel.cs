@@ -70,7 +70,7 @@ namespace Microsoft.Office.Interop.Excel
         // The other arguments (file format, passwords, ...) are always Type.Missing here: a plain .xlsx workbook.
         public void SaveAs(object filename, params object[] options)
         {
-            string path = Path.GetFullPath(((string)filename).Replace('\\', Path.DirectorySeparatorChar));
+            string path = Path.GetFullPath((string)filename);
             if (!Directory.Exists(Path.GetDirectoryName(path)))
             {
                 throw new DirectoryNotFoundException("Cannot access '" + path + "': its folder does not exist.");
