@@ -211,33 +211,33 @@ namespace StudentsDetails
                 {
                     application.Workbooks.Add(Type.Missing);
                 }
-                Excel._Worksheet excel_Worksheet = application.ActiveSheet;
-                object[] array = new object[columns];
+                Excel._Worksheet worksheet = application.ActiveSheet;
+                object[] header = new object[columns];
                 for (int i = 0; i < columns; i++)
                 {
-                    array[i] = dt.Columns[i].ColumnName;
+                    header[i] = dt.Columns[i].ColumnName;
                 }
-                Excel.Range range = excel_Worksheet.Range[excel_Worksheet.Cells[1, 1], excel_Worksheet.Cells[1, columns]];
-                range.Value = array;
-                range.Interior.Color = ColorTranslator.ToOle(Color.LightGray);
-                range.Font.Bold = true;
-                int used = excel_Worksheet.UsedRange.Rows.Count;
+                Excel.Range headerRange = worksheet.Range[worksheet.Cells[1, 1], worksheet.Cells[1, columns]];
+                headerRange.Value = header;
+                headerRange.Interior.Color = ColorTranslator.ToOle(Color.LightGray);
+                headerRange.Font.Bold = true;
+                int used = worksheet.UsedRange.Rows.Count;
                 int rows = dt.Rows.Count;
-                object[,] array2 = new object[rows, columns];
+                object[,] values = new object[rows, columns];
                 for (int j = 0; j < rows; j++)
                 {
                     for (int k = 0; k < columns; k++)
                     {
-                        array2[j, k] = dt.Rows[j][k];
+                        values[j, k] = dt.Rows[j][k];
                     }
                 }
-                excel_Worksheet.Range[excel_Worksheet.Cells[used + 1, 1], excel_Worksheet.Cells[used + rows, columns]].Value = array2;
+                worksheet.Range[worksheet.Cells[used + 1, 1], worksheet.Cells[used + rows, columns]].Value = values;
                 if (ExcelFilePath != null && ExcelFilePath != "")
                 {
                     try
                     {
                         application.DisplayAlerts = false;
-                        excel_Worksheet.SaveAs(ExcelFilePath, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+                        worksheet.SaveAs(ExcelFilePath, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
                         application.Quit();
                         MessageBox.Show("Excel file saved!");
                     }
